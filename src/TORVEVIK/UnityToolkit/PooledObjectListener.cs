@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace TORVEVIK.UnityToolkit {
+    public interface PooledObjectListener {
+        void OnRelease();
+        void OnReset();
+    }
+}

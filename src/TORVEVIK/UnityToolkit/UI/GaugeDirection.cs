@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace TORVEVIK.UnityToolkit.UI {
+    public enum GaugeDirection {
+        HORIZONTAL,
+        VERTICAL
+    }
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+namespace TORVEVIK.UnityToolkit {
+}
