@@ -97,8 +97,11 @@ namespace UnityEngine
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
-            a = a.Normalized();
-            b = b.Normalized();
+            return Multiply(a.Normalized(), b.Normalized());
+        }
+
+        private static Quaternion Multiply(Quaternion a, Quaternion b)
+        {
             return new Quaternion(
                 a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
                 a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -109,7 +112,7 @@ namespace UnityEngine
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
             q = q.Normalized();
-            Quaternion r = q * new Quaternion(v.x, v.y, v.z, 0f) * Inverse(q);
+            Quaternion r = Multiply(Multiply(q, new Quaternion(v.x, v.y, v.z, 0f)), Inverse(q));
             return new Vector3(r.x, r.y, r.z);
         }
     }
