@@ -2,11 +2,13 @@
  * Extension methods on System.Random for picking booleans, integers in an inclusive range, list
  * indices and floats in a range. They also save and restore a generator's exact internal state.
  * Save serializes the Random with BinaryFormatter into a byte array held by RandomState, and
- * Restore deserializes it back. A restored generator continues the same sequence the original
- * would have produced from that point.
+ * Restore deserializes it back; both write and read the generator's private state fields through
+ * a serialization surrogate, since System.Random is not serializable on every runtime (Mono). A
+ * restored generator continues the same sequence the original would have produced from that point.
  */
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization;
 namespace TORVEVIK.UnityToolkit {
     public static class RandomExtensions {
@@ -23,8 +25,34 @@ namespace TORVEVIK.UnityToolkit {
             }
         }
 
+        /// <summary>
+        /// Reads and writes the generator's private state fields, whatever the runtime names them.
+        /// </summary>
+        private sealed class RandomSurrogate : ISerializationSurrogate {
+            private static readonly FieldInfo[] stateFields = typeof(Random).GetFields(BindingFlags.Instance | BindingFlags.NonPublic);
+
+            public void GetObjectData(object obj, SerializationInfo info, StreamingContext context) {
+                foreach (FieldInfo field in stateFields) {
+                    info.AddValue(field.Name, field.GetValue(obj), field.FieldType);
+                }
+            }
+
+            public object SetObjectData(object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector) {
+                foreach (FieldInfo field in stateFields) {
+                    field.SetValue(obj, info.GetValue(field.Name, field.FieldType));
+                }
+                return obj;
+            }
+        }
+
+        private static System.Runtime.Serialization.Formatters.Binary.BinaryFormatter CreateFormatter() {
+            SurrogateSelector selector = new SurrogateSelector();
+            selector.AddSurrogate(typeof(Random), new StreamingContext(StreamingContextStates.All), new RandomSurrogate());
+            return new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { SurrogateSelector = selector };
+        }
+
         public static RandomState Save(this Random random) {
-            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = CreateFormatter();
             using (MemoryStream ms = new MemoryStream()) {
                 bf.Serialize(ms, random);
                 return new RandomState(ms.ToArray());
@@ -32,7 +60,7 @@ namespace TORVEVIK.UnityToolkit {
         }
 
         public static Random Restore(this RandomState state) {
-            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = CreateFormatter();
             bf.Binder = new RandomOnlyBinder();
             using (MemoryStream ms = new MemoryStream(state.State)) {
                 return (Random)bf.Deserialize(ms);

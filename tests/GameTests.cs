@@ -1,0 +1,242 @@
+using System;
+using System.IO;
+using System.Linq;
+using TORVEVIK.UnityToolkit;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The game's jobs, played through the host's own scene as a user plays them.
+/// </summary>
+public class GameTests : SceneTest
+{
+    private readonly GameScene scene;
+
+    public GameTests()
+    {
+        var saved = new SavedData();
+        saved.inventory.SetCount(SavedDataTUType.BEST_SCORE_DEFAULT, 7);
+        PersitantDataUtils.SaveData("SavedData.json", saved);
+        scene = GameScene.Build();
+        scene.Frames(1);
+    }
+
+    private Character Character { get { return scene.CoreGame.Character; } }
+
+    private string Zone { get { return Character.tileHandler.LastTile?.difficultyZone.description; } }
+
+    // Taps when an obstacle ahead stands on the character's side, until the condition holds.
+    private void Climb(Func<bool> until, Action eachFrame = null)
+    {
+        for (int frame = 0; frame < 3000 && !until(); frame++)
+        {
+            Vector3 p = Character.transform.position;
+            bool blocked = scene.CoreGame.instanceCont.GetComponentsInChildren<Obstacle>().Any(o =>
+            {
+                Vector3 c = o.transform.position, s = o.transform.lossyScale;
+                float bottom = c.y - s.y / 2f;
+                return bottom > p.y + 0.3f && bottom < p.y + 3f && Math.Abs(c.x - p.x) < Math.Abs(s.x) / 2f + 0.3f;
+            });
+            if (blocked && !Character.Jumping) StandIn.PressMouse();
+            scene.Frames(1);
+            eachFrame?.Invoke();
+        }
+        Assert.True(until(), "the condition was not reached");
+    }
+
+    private void WaitForGameOver()
+    {
+        for (int i = 0; i < 600 && !scene.CoreGame.GameOver; i++) scene.Run("wait 0.1");
+        Assert.True(scene.CoreGame.GameOver);
+    }
+
+    [Fact]
+    public void MainMenuShowsBestAndVersionWhileTheCharacterWarmsUp()
+    {
+        string screen = scene.Run("wait 3");
+
+        Assert.Contains("[MainMenu]  Best: 7  Version: v1.0.0 (build 1)", screen);
+        Assert.True(Character.transform.position.y > 3f);
+        Assert.Equal("Dawn", Zone);
+        Assert.True(scene.CoreGame.instanceCont.childCount > 10);
+        Assert.Empty(scene.CoreGame.instanceCont.GetComponentsInChildren<Obstacle>());
+    }
+
+    [Fact]
+    public void StartButtonStartsARoundWithTheHudAtZero()
+    {
+        string screen = scene.Run("press Start");
+
+        Assert.StartsWith("[HUD]  Score: 0", screen);
+        Assert.DoesNotContain("[MainMenu]", screen);
+        Assert.Contains("GameAnalytics progression Start game", Logs);
+        Assert.Contains("Score: 0", scene.Run("wait 0.2"));
+        Assert.True(scene.CoreGame.Started);
+        Assert.DoesNotContain("Score: 0", scene.Run("wait 1"));
+    }
+
+    [Fact]
+    public void TapJumpsToTheOtherWallAndTheCameraAndLightFollow()
+    {
+        scene.Run("press Start");
+        scene.Run("wait 2");
+        Assert.True(Character.IsLeft);
+        Transform cam = Camera.main.transform;
+        Transform light = scene.CoreGame.GetComponentInChildren<LightFollowCharacter>().transform;
+        float camY = cam.position.y, y = Character.transform.position.y;
+        Quaternion lightOnLeft = light.rotation;
+
+        Assert.Contains("jumping", scene.Run("tap"));
+        string screen = scene.Run("wait 1");
+
+        Assert.Contains("on the right wall", screen);
+        Assert.Equal(2.5f, Character.transform.position.x, 3);
+        Assert.InRange(Character.transform.position.y, y + 4.8f, y + 5.2f);
+        Assert.True(cam.position.y > camY + 4f);
+        Assert.False(cam.GetComponent<Animator>().GetBool("Left"));
+        Assert.NotEqual(lightOnLeft.y, light.rotation.y);
+    }
+
+    [Fact]
+    public void LevelIsGeneratedWithObstaclesBonusesAndAPortalAndOldTilesReleased()
+    {
+        scene.Run("press Start");
+        int obstacles = 0, bonuses = 0, portals = 0, maxTiles = 0;
+        float lowestTile = 0f;
+        Climb(() => Zone == "Day", () =>
+        {
+            Transform tiles = scene.CoreGame.instanceCont;
+            obstacles = Math.Max(obstacles, tiles.GetComponentsInChildren<Obstacle>().Length);
+            bonuses = Math.Max(bonuses, tiles.GetComponentsInChildren<BonusWall>().Length);
+            portals = Math.Max(portals, tiles.GetComponentsInChildren<BonusZone>().Count(z => z.name.StartsWith("NewZone")));
+            maxTiles = Math.Max(maxTiles, tiles.GetComponentsInChildren<TileZone>().Length);
+            lowestTile = tiles.GetComponentsInChildren<TileZone>().Min(t => t.transform.position.y);
+        });
+
+        Assert.True(obstacles > 0 && bonuses > 0 && portals == 1, $"{obstacles} {bonuses} {portals}");
+        Assert.True(maxTiles < 30);
+        Assert.True(lowestTile > Character.transform.position.y - 10f);
+        TileZone tile = Character.tileHandler.LastTile;
+        Material wall = tile.GetComponentInChildren<WallBlock>().GetComponent<MeshRenderer>().sharedMaterial;
+        Assert.Contains(scene.Ambiances.ambiances, a => a.wallColorA.Equals(wall.color) || a.wallColorB.Equals(wall.color));
+        Assert.Equal(4, tile.GetComponentsInChildren<WallBlock>().Length);
+        Assert.DoesNotContain(Logs, line => line.StartsWith("Exception") || line.StartsWith("Warning"));
+    }
+
+    [Fact]
+    public void ScoreCountsDistanceBonusesAndTheNewZone()
+    {
+        scene.Run("press Start");
+        Climb(() => Zone == "Day");
+        Scorer scorer = Character.scorer;
+
+        string screen = scene.Run("wait 0.2");
+
+        Assert.Contains("+1", screen);
+        Assert.Contains("+10", screen);
+        Assert.True(Time.timeScale < 1f);
+        Assert.True(scorer.Score >= (int)Character.transform.position.y + 10);
+        int shown = int.Parse(System.Text.RegularExpressions.Regex.Match(scene.Run("wait 0.5"), @"Score: (\d+)").Groups[1].Value);
+        Assert.InRange(shown, scorer.Score - 3, scorer.Score);
+    }
+
+    [Fact]
+    public void DeathShowsGameOverAndSavesAHigherBest()
+    {
+        scene.Run("press Start");
+        WaitForGameOver();
+        int score = Character.scorer.Score;
+        Assert.Contains(scene.CoreGame.instanceCont.GetComponentsInChildren<FX>(), fx => fx.name.StartsWith("DieFx"));
+        string screen = scene.Run("wait 1");
+
+        Assert.Contains($"[GameOver]  BestBadge: BEST  Score: {score}  Time: {(int)scene.CoreGame.GameTime}", screen);
+        Assert.DoesNotContain("[HUD]", screen);
+        Assert.Contains("dead", screen);
+        Assert.DoesNotContain(Logs, line => line.StartsWith("Exception"));
+        Assert.Contains("GameAnalytics progression Complete game score " + score, Logs);
+        Assert.Contains("\"count\":" + score, File.ReadAllText(Path.Combine(DataFolder, "SavedData.json")));
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndResumeCountsDownThenPlays()
+    {
+        scene.Run("press Start");
+        scene.Run("wait 0.5");
+
+        Assert.Contains("[Pause]", scene.Run("press Pause"));
+        float y = Character.transform.position.y;
+        scene.Run("wait 1");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(y, Character.transform.position.y);
+
+        scene.Run("press Resume");
+        Assert.Contains("[Pause]  Countdown: 3", scene.Run("wait 0.1"));
+        Assert.Contains("Countdown: 1", scene.Run("wait 2"));
+        Assert.DoesNotContain("[Pause]", scene.Run("wait 1"));
+        Assert.True(Character.transform.position.y > y);
+
+        Assert.Contains("[Pause]", scene.Run("background"));
+    }
+
+    [Fact]
+    public void RestartStartsAFreshRoundAndQuitShowsTheNewBest()
+    {
+        scene.Run("press Start");
+        scene.Run("wait 1");
+        Character first = Character;
+
+        scene.Run("press Restart");
+        string screen = scene.Run("wait 0.1");
+
+        Assert.True(first == null);
+        Assert.Contains("[HUD]  Score: 0", screen);
+        Assert.True(Character.transform.position.y < 1f);
+        WaitForGameOver();
+        int score = Character.scorer.Score;
+        Assert.StartsWith($"[MainMenu]  Best: {Math.Max(score, 7)}", scene.Run("press Quit"));
+    }
+
+    [Fact]
+    public void EachZoneGetsItsOwnAmbianceAndTryAppliesOneToAll()
+    {
+        AmbianceDef[] defs = scene.Ambiances.ambiances.ToArray();
+        Material blur = scene.Blur.sharedMaterial;
+        scene.Run("wait 0.1");
+        Assert.Equal(defs[0].bgBlurColorTint, blur.color);
+
+        scene.Run("press Start");
+        Climb(() => Zone == "Day");
+        scene.Run("wait 0.1");
+        Assert.NotEqual(defs[0].bgBlurColorTint, blur.color);
+        Assert.Contains(defs, d => d.bgBlurColorTint.Equals(blur.color) && d.bgBlurColorAdd.Equals(blur.GetColor("_ColorAdd")));
+
+        scene.Ambiances.tryIndex = 2;
+        typeof(AmbiancesDef).GetMethod("Try", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(scene.Ambiances, null);
+        Assert.Equal(defs[2].bgBlurColorTint, blur.color);
+        Material wall = Character.tileHandler.LastTile.GetComponentInChildren<WallBlock>().GetComponent<MeshRenderer>().sharedMaterial;
+        Assert.True(wall.color.Equals(defs[2].wallColorA) || wall.color.Equals(defs[2].wallColorB));
+    }
+
+    [Fact]
+    public void FacebookIsActivatedAtStartAndOnEachReturn()
+    {
+        Assert.True(Facebook.Unity.FB.IsInitialized);
+        Assert.Contains("FB.ActivateApp", Logs);
+        Logs.Clear();
+
+        scene.Run("background");
+        Assert.DoesNotContain("FB.ActivateApp", Logs);
+        scene.Run("foreground");
+        Assert.Equal(new[] { "FB activated on resume", "FB.ActivateApp" }, Logs);
+    }
+
+    [Fact]
+    public void BackHidesTheMenuThatAcceptsItAndATapStillStarts()
+    {
+        Assert.DoesNotContain("[MainMenu]", scene.Run("back"));
+        Assert.Contains("[HUD]  Score: 0", scene.Run("tap"));
+
+        scene.Run("press Pause");
+        Assert.Contains("[Pause]", scene.Run("back"));
+    }
+}
