@@ -25,8 +25,9 @@ namespace TORVEVIK.UnityToolkit.Pooling {
 
         public void Use() {
             used = true;
-            // GetComponentsInChildren includes this object itself as well as its children.
-            PooledObjectListener[] listeners = GetComponentsInChildren<PooledObjectListener>();
+            // GetComponentsInChildren includes this object itself as well as its children; true
+            // reaches them while the object is still inactive.
+            PooledObjectListener[] listeners = GetComponentsInChildren<PooledObjectListener>(true);
             foreach (PooledObjectListener listener in listeners) {
                 listener.OnReset();
             }
@@ -34,7 +35,7 @@ namespace TORVEVIK.UnityToolkit.Pooling {
 
         public void Release() {
             used = false;
-            PooledObjectListener[] listeners = GetComponentsInChildren<PooledObjectListener>();
+            PooledObjectListener[] listeners = GetComponentsInChildren<PooledObjectListener>(true);
             foreach (PooledObjectListener listener in listeners) {
                 listener.OnRelease();
             }
