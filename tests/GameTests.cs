@@ -94,6 +94,7 @@ public class GameTests : SceneTest
         Assert.InRange(Character.transform.position.y, y + 4.8f, y + 5.2f);
         Assert.True(cam.position.y > camY + 4f);
         Assert.False(cam.GetComponent<Animator>().GetBool("Left"));
+        Assert.Equal(1f, Camera.main.WorldToViewportPoint(new Vector3(3.5f, cam.position.y, 0f)).x, 3);
         Assert.NotEqual(lightOnLeft.y, light.rotation.y);
     }
 
@@ -103,10 +104,12 @@ public class GameTests : SceneTest
         scene.Run("press Start");
         int obstacles = 0, bonuses = 0, portals = 0, maxTiles = 0;
         float lowestTile = 0f;
+        var obstacleHeights = new System.Collections.Generic.List<float>();
         Climb(() => Zone == "Day", () =>
         {
             Transform tiles = scene.CoreGame.instanceCont;
             obstacles = Math.Max(obstacles, tiles.GetComponentsInChildren<Obstacle>().Length);
+            obstacleHeights.AddRange(tiles.GetComponentsInChildren<Obstacle>().Select(o => o.transform.position.y));
             bonuses = Math.Max(bonuses, tiles.GetComponentsInChildren<BonusWall>().Length);
             portals = Math.Max(portals, tiles.GetComponentsInChildren<BonusZone>().Count(z => z.name.StartsWith("NewZone")));
             maxTiles = Math.Max(maxTiles, tiles.GetComponentsInChildren<TileZone>().Length);
@@ -115,6 +118,7 @@ public class GameTests : SceneTest
 
         Assert.True(obstacles > 0 && bonuses > 0 && portals == 1, $"{obstacles} {bonuses} {portals}");
         Assert.True(maxTiles < 30);
+        Assert.DoesNotContain(obstacleHeights, y => y < 20f || (y > 34f && y < 46f));
         Assert.True(lowestTile > Character.transform.position.y - 10f);
         TileZone tile = Character.tileHandler.LastTile;
         Material wall = tile.GetComponentInChildren<WallBlock>().GetComponent<MeshRenderer>().sharedMaterial;
@@ -238,5 +242,48 @@ public class GameTests : SceneTest
 
         scene.Run("press Pause");
         Assert.Contains("[Pause]", scene.Run("back"));
+    }
+
+    [Fact]
+    public void PerfectCombosRaiseTheBonusUpToMaxComboAndLightTheFireTrail()
+    {
+        scene.Run("press Start");
+        Scorer scorer = Character.scorer;
+        var scores = new System.Collections.Generic.List<int>();
+        scorer.onBonusScore.AddListener((score, perfect, newZone, at) => scores.Add(score));
+        Vector3 at = Character.transform.position;
+        for (int i = 0; i < 6; i++) scorer.ScoreBonus(Character.transform, true, false);
+
+        Assert.Contains("on fire", scene.Run("wait 0.1"));
+        ParticleSystem[] trails = Character.GetComponentsInChildren<ParticleSystem>();
+        Assert.Equal(new[] { "DefaultTrail False", "FireTrail True" }, trails.Select(t => t.name + " " + t.emission.enabled));
+        var label = scene.Ui.coreGame.GetComponentsInChildren<UIAlignToWorldPosition>().Last();
+        Assert.Equal(at + new Vector3(0.5f, 0.5f, 0f), label.targetPosition);
+
+        scorer.ScoreBonus(Character.transform, false, false);
+        scorer.ScoreBonus(Character.transform, false, true);
+        Assert.Equal(new[] { 2, 3, 4, 5, 6, 6, 1, 10 }, scores);
+        Assert.False(scorer.OnFire);
+    }
+
+    [Fact]
+    public void ALowerScoreKeepsTheSavedBestAndHidesTheBadge()
+    {
+        scene.App.savedDataController.SavedData.inventory.SetCount(SavedDataTUType.BEST_SCORE_DEFAULT, 100000);
+        scene.Run("press Start");
+        WaitForGameOver();
+
+        Assert.DoesNotContain("BEST", scene.Run("wait 0.5"));
+        Assert.Contains("\"count\":7", File.ReadAllText(Path.Combine(DataFolder, "SavedData.json")));
+    }
+
+    [Fact]
+    public void WithoutRandomZonesTakeTheAmbiancesInListOrder()
+    {
+        scene.Ambiances.random = false;
+        var ambiance = scene.CoreGame.GetComponentInChildren<AmbianceController>();
+        ambiance.Setup("first");
+
+        Assert.Equal(new[] { "Forest", "Ocean", "Night", "Sunrise", "Forest" }, "abcde".Select(zone => ambiance.GetAmbianceState(zone.ToString()).def.name));
     }
 }

@@ -8,6 +8,7 @@ using TORVEVIK.UnityToolkit.Ads;
 using TORVEVIK.UnityToolkit.Pooling;
 using TORVEVIK.UnityToolkit.UI;
 using UnityEngine;
+using UnityEngine.Analytics.Experimental.Tracker;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -420,5 +421,174 @@ public class ToolkitTests : SceneTest
         Assert.Equal(0.25f, fill.fillAmount);
         gauge.QuickResetToLevel(0);
         Assert.Equal(0f, fill.fillAmount);
+    }
+
+    [Fact]
+    public void UiMovesAlongItsCurvesAndAlignsOverWorldPoints()
+    {
+        var camera = Make<Camera>("camera", root.transform);
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+        camera.aspect = 0.5f;
+        var canvas = Make<Canvas>("canvas", root.transform);
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(100f, 200f);
+        var target = Make<RectTransform>("target", canvas.transform);
+        target.localPosition = new Vector3(10f, 20f, 0f);
+        var mover = Set(Make<UIMoveToTarget>("mover", canvas.transform), "target", target, "animDuration", 1f, "autoStart", false,
+            "xCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f), "yCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f), "destroyOnEnd", true);
+        var label = Make<UIAlignToWorldPosition>("label", canvas.transform);
+        float halfHeight = 10f * Mathf.Tan(30f * Mathf.Deg2Rad);
+        label.targetPosition = new Vector3(halfHeight * 0.5f, 0f, 0f);
+        var button = Make<Button>("button", canvas.transform);
+        button.gameObject.AddComponent<Image>();
+        ((RectTransform)button.transform).sizeDelta = new Vector2(20f, 10f);
+        button.transform.position = new Vector3(30f, 40f, 0f);
+        Make<EventSystem>("events", root.transform);
+        root.SetActive(true);
+
+        Frames(26);
+        Vector2 moved = ((RectTransform)mover.transform).anchoredPosition;
+        Assert.InRange(moved.x, 4f, 6f);
+        Assert.InRange(moved.y, 8f, 12f);
+        Assert.InRange(label.transform.localPosition.x, 49.9f, 50.1f);
+        Transform top = Make<Transform>("top");
+        top.position = new Vector3(0f, halfHeight, 0f);
+        UIUtils.AlignToWorldObject(top, (RectTransform)label.transform);
+        Assert.InRange(label.transform.localPosition.y, 99.9f, 100.1f);
+        Frames(30);
+        Assert.True(mover == null);
+
+        Assert.True(UIUtils.IsInputOverUIButton(new Vector2(35f, 42f)));
+        Assert.False(UIUtils.IsInputOverUIButton(new Vector2(0f, 0f)));
+    }
+
+    [Fact]
+    public void DebugToggleOpensOnQuickTapsAndUnlocksWithThePassword()
+    {
+        var toggle = Make<CanvasGroup>("toggle", root.transform);
+        Button tap = toggle.gameObject.AddComponent<Button>();
+        GameObject open = Make<Transform>("open", root.transform).gameObject;
+        GameObject locked = Make<Transform>("locked", root.transform).gameObject;
+        GameObject password = Make<Transform>("password", root.transform).gameObject;
+        var input = Make<InputField>("input", root.transform);
+        var submit = Make<Button>("submit", root.transform);
+        Set(Make<UIDebugToggle>("debug", root.transform), "debugToggle", toggle, "nonLockedPanel", open, "lockedPanel", locked,
+            "passwordPanel", password, "passwordLocked", true, "passInput", input, "passSumbitButton", submit);
+        root.SetActive(true);
+        Assert.Equal(0f, toggle.alpha);
+        Action<int> taps = count =>
+        {
+            for (int i = 0; i < count; i++) { tap.onClick.Invoke(); Frames(5); }
+        };
+
+        taps(3);
+        Frames(15);
+        taps(3);
+        Assert.False(open.activeSelf);
+        taps(1);
+        Assert.True(open.activeSelf && password.activeSelf && !locked.activeSelf && toggle.alpha == 1f);
+
+        input.text = "Pass";
+        submit.onClick.Invoke();
+        Assert.False(locked.activeSelf);
+        input.text = "pass";
+        submit.onClick.Invoke();
+        Assert.True(locked.activeSelf && !password.activeSelf);
+        tap.onClick.Invoke();
+        Assert.False(open.activeSelf || locked.activeSelf);
+    }
+
+    [Fact]
+    public void SmallComponentsDoTheirOneThing()
+    {
+        var text = Make<TextWrapper>("fps", root.transform);
+        text.gameObject.AddComponent<Text>();
+        var pro = Make<TMPro.TextMeshProUGUI>("pro", text.transform);
+        var fps = Make<FpsCounter>("counter", root.transform);
+        fps.targetText = text;
+        fps.refreshRate = 0.5f;
+        var disabled = Make<DisableOnStart>("disable", root.transform);
+        var particles = Make<ParticleSystem>("particles", root.transform);
+        particles.transform.localScale = Vector3.one * 2f;
+        particles.gameObject.AddComponent<ParticleScaleAdapater>();
+        root.SetActive(true);
+
+        Frames(30);
+        Assert.Equal("50", text.GetComponent<Text>().text);
+        Assert.Equal("50", pro.text);
+        Assert.False(disabled.gameObject.activeSelf);
+        Assert.Equal(2f, particles.main.startSizeMultiplier);
+
+        var first = Make<RatingManager>("first");
+        Make<RatingManager>("second");
+        Assert.Same(first, RatingManager.Instance);
+        Assert.Contains(Logs, l => l.StartsWith("Warning: There is more than one instance"));
+
+        TMPro.TextMeshProUGUI found = null;
+        TextWrapper wrapper = null;
+        Camera camera = null;
+        Text label = text.GetComponent<Text>();
+        Assert.True(text.GetRequiredComponentInChildren(ref found) && found == pro);
+        Assert.True(pro.GetRequiredComponentInParent(ref wrapper) && wrapper == text);
+        Assert.False(pro.GetRequiredComponent(ref camera));
+        UnityEngine.Object.DestroyImmediate(label);
+        Assert.False(text.GetRequiredComponent(ref label));
+    }
+
+    [Fact]
+    public void BreakingABonusZonePlaysAPooledEffectAndTileDefRespawnsItsSpawners()
+    {
+        var fxPrefab = Make<FX>("Break", assets);
+        fxPrefab.gameObject.AddComponent<PooledObject>();
+        Set(fxPrefab, "particles", Make<ParticleSystem>("parts", fxPrefab.transform).transform, "duration", 0.5f);
+        Pools(out Transform container);
+        Transform tile = Make<Transform>("tile", root.transform);
+        var bonus = Make<Bonus>("bonus", tile);
+        var zone = Set(Make<BonusZone>("zone", bonus.transform), "breakFx", fxPrefab);
+        zone.transform.localPosition = new Vector3(1f, 0f, 0f);
+        zone.transform.localScale = new Vector3(2f, 0.5f, 1f);
+        root.SetActive(true);
+
+        zone.Explode();
+        FX fx = tile.GetComponentInChildren<FX>();
+        ParticleSystem part = fx.particles.GetComponent<ParticleSystem>();
+        Assert.False(zone.gameObject.activeSelf);
+        Assert.Equal(zone.transform.position, fx.transform.position);
+        Assert.True(part.isPlaying);
+        Assert.Equal(zone.transform.localScale, part.shape.scale);
+        Assert.Equal(0.5f, part.shape.radius);
+        Frames(30);
+        Assert.Same(container, fx.transform.parent);
+
+        var tileDef = Make<TileDef>("tileDef", root.transform);
+        var spawner = Set(Make<PrefabSpawner>("spawner", tileDef.transform), "prefab", Make<Transform>("Rock", assets).gameObject);
+        var respawnAll = typeof(TileDef).GetMethod("RespawnAll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        respawnAll.Invoke(tileDef, null);
+        respawnAll.Invoke(tileDef, null);
+        Assert.Equal(1, spawner.transform.childCount);
+        Assert.Equal("Rock(Clone)", spawner.transform.GetChild(0).name);
+    }
+
+    [Fact]
+    public void TrackedValuesAreReadThroughTheirFieldPath()
+    {
+        Transform tracked = Make<Transform>("tracked");
+        tracked.position = new Vector3(4f, 0f, 0f);
+        var field = Set(new TrackableField(typeof(float)), "m_Target", tracked, "m_Path", "position.x");
+        var dynamic = Set(new ValueProperty(), "m_PropertyType", ValueProperty.PropertyType.Dynamic, "m_Target", field);
+        var param = Set(new AnalyticsEventParam("x"), "m_Value", dynamic);
+
+        Assert.Equal(4f, field.GetValue());
+        Assert.Equal("4", param.value);
+        Assert.True(dynamic.IsValid());
+
+        var fixedValue = new ValueProperty { valueType = "System.String" };
+        Assert.Equal("", fixedValue.propertyValue);
+        Assert.False(fixedValue.IsValid());
+        fixedValue.valueType = "System.Int32";
+        Assert.True(fixedValue.IsValid());
+        Set(fixedValue, "m_PropertyType", ValueProperty.PropertyType.Disabled);
+        Assert.False(fixedValue.IsValid());
+        Set(field, "m_Path", "position.w");
+        Assert.ThrowsAny<Exception>(() => field.GetValue());
     }
 }
