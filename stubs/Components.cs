@@ -82,8 +82,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; }
 
-        public void Stop() { isPlaying = false; }
-
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public ShapeModule shape { get { return new ShapeModule(this); } }
         public MainModule main { get { return new MainModule(this); } }

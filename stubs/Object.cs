@@ -42,11 +42,6 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null, false);
-        }
-
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             return (T)Serializer.Instantiate(original, parent, worldPositionStays);
@@ -70,8 +65,6 @@ namespace UnityEngine
         internal bool live;
 
         public Transform transform { get; private set; }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] componentTypes) : this(name, Array.IndexOf(componentTypes, typeof(RectTransform)) >= 0)
         {
@@ -126,13 +119,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponents<T>()
-        {
-            var found = new List<T>();
-            Collect(found, false, true);
-            return found.ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             T[] found = GetComponentsInChildren<T>(includeInactive);
@@ -142,21 +128,20 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            Collect(found, includeInactive, false);
+            Collect(found, includeInactive);
             return found.ToArray();
         }
 
-        private void Collect<T>(List<T> found, bool includeInactive, bool selfOnly)
+        private void Collect<T>(List<T> found, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return;
             foreach (Component c in components)
             {
                 if (c is T t && !c.destroyed) found.Add(t);
             }
-            if (selfOnly) return;
             foreach (Transform child in transform.children)
             {
-                child.gameObject.Collect(found, includeInactive, false);
+                child.gameObject.Collect(found, includeInactive);
             }
         }
 
@@ -180,7 +165,6 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
@@ -225,11 +209,6 @@ namespace UnityEngine
         public void StopCoroutine(System.Collections.IEnumerator routine)
         {
             StandIn.routines.FindAll(r => r.owner == this && r.body == routine).ForEach(r => r.stopped = true);
-        }
-
-        public void StopAllCoroutines()
-        {
-            StandIn.routines.FindAll(r => r.owner == this).ForEach(r => r.stopped = true);
         }
     }
 

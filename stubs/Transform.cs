@@ -71,11 +71,6 @@ namespace UnityEngine
             Translate(new Vector3(x, y, z));
         }
 
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             Vector3 worldPos = position;
@@ -125,7 +120,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchorMin;
         public Vector2 anchorMax;
 
         public Vector2 anchoredPosition
