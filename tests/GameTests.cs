@@ -286,4 +286,23 @@ public class GameTests : SceneTest
 
         Assert.Equal(new[] { "Forest", "Ocean", "Night", "Sunrise", "Forest" }, "abcde".Select(zone => ambiance.GetAmbianceState(zone.ToString()).def.name));
     }
+
+    [Fact]
+    public void EachZoneDrawsItsObstaclesFromItsOwnPool()
+    {
+        var generator = scene.CoreGame.GetComponent<LevelGenerator>();
+        Transform tiles = new GameObject("tiles").transform;
+        generator.Setup(1, scene.CoreGame.levelDef, tiles);
+        generator.Go(Vector3.zero);
+        generator.UpdateGenerationUpTo(new Vector3(0f, 400f, 0f));
+
+        var byZone = tiles.GetComponentsInChildren<Obstacle>().ToLookup(o => o.GetComponentInParent<TileZone>().difficultyZone.description);
+        Func<Obstacle, string> type = o => o.GetComponent<Mover>() != null ? "moving" : o.name.StartsWith("Pointe") ? "double" : "simple";
+        Assert.Equal(new[] { "simple" }, byZone["Dawn"].Select(type).Distinct());
+        Assert.Equal(new[] { "moving", "simple" }, byZone["Day"].Select(type).Distinct().OrderBy(t => t));
+        Assert.Equal(new[] { "double", "moving", "simple" }, byZone["Night"].Select(type).Distinct().OrderBy(t => t));
+        Obstacle[] pair = byZone["Night"].First(o => type(o) == "double").transform.parent.GetComponentsInChildren<Obstacle>();
+        Assert.Equal(new[] { 0f, 1f }, pair.Select(o => Math.Abs(o.transform.localRotation.z)).OrderBy(z => z).Select(z => (float)Math.Round(z)));
+        Assert.Equal(2, tiles.GetComponentsInChildren<Bonus>().Count(b => b.name.StartsWith("ZonePortal")));
+    }
 }
