@@ -405,7 +405,7 @@ public class ToolkitTests : SceneTest
         Frames(4);
         Assert.Equal("x5", text.text);
         Frames(8);
-        Assert.InRange(int.Parse(text.text.Substring(1)), 6, 14);
+        Assert.Equal("x8", text.text); // 0.14 s of 0.4 s counted after the delay
         Frames(20);
         Assert.Equal("x15", text.text);
         counter.SetTargetValue(3);

@@ -86,10 +86,10 @@ namespace TORVEVIK.UnityToolkit.UI
                 if(dt >= incDuration + delay) {
                     SetCurrentValue(targetValue);
                 } else if(dt >= delay) {
-                    float progress = dt / incDuration;
-                    // The cast truncates toward zero, and Lerp clamps progress to [0, 1]. For
-                    // example, with delay 0 and incDuration 1, going from 0 to 100 shows 50 at 0.5
-                    // s.
+                    float progress = (dt - delay) / incDuration;
+                    // Progress counts from the end of the delay. The cast truncates toward zero,
+                    // and Lerp clamps progress to [0, 1]. For example, with delay 0 and
+                    // incDuration 1, going from 0 to 100 shows 50 at 0.5 s.
                     int gaugedValue = (int) Mathf.Lerp(lastTargetChangeValue, targetValue, progress);
                     SetCurrentValue(gaugedValue);
                 }
