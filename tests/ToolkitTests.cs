@@ -233,6 +233,7 @@ public class ToolkitTests : SceneTest
         audio.musicVolumeParamName = "music";
         var first = Make<AudioSource>("first");
         var second = Make<AudioSource>("second");
+        var third = Make<AudioSource>("third");
 
         audio.Setup(false, true);
         Assert.True(audio.mixer.GetFloat("sfx", out float sfx) && sfx == -100f);
@@ -245,10 +246,15 @@ public class ToolkitTests : SceneTest
         Assert.InRange(second.volume, 0.45f, 0.55f);
         Frames(30);
         Assert.False(first.isPlaying);
-        Assert.True(second.isPlaying && second.volume > 0.95f);
+        Assert.True(second.isPlaying && second.volume == 1f);
 
+        // Music changed during a fade: the source being faded out stops too.
+        audio.CrossFadeMusic(first, 1f);
+        Frames(10);
+        audio.PlayMusic(third);
+        Assert.False(first.isPlaying || second.isPlaying);
         audio.StopCurrentMusic();
-        Assert.False(second.isPlaying);
+        Assert.False(third.isPlaying);
     }
 
     private UIFakeVideoAd FakeAd(string name, bool canSkip)

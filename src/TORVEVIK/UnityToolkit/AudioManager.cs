@@ -13,6 +13,7 @@ namespace TORVEVIK.UnityToolkit
 
         private AudioSource currentMusicSource;
         private IEnumerator crossFadeCoroutine; //crossfade can be active only 1 at a time
+        private AudioSource crossFadePrevSource; //the source the active crossfade fades out
 
         public void Setup(bool sfxEnabled, bool musicEnabled)
         {
@@ -59,12 +60,17 @@ namespace TORVEVIK.UnityToolkit
             {
                 StopCoroutine(crossFadeCoroutine);
                 crossFadeCoroutine = null;
+                if (crossFadePrevSource)
+                {
+                    crossFadePrevSource.Stop();
+                }
             }
         }
 
         public void CrossFadeMusic(AudioSource newSource, float duration)
         {
             StopCrossFade();
+            crossFadePrevSource = currentMusicSource;
             crossFadeCoroutine = CrossFadeCoroutine(currentMusicSource, newSource, duration);
             currentMusicSource = newSource;
             StartCoroutine(crossFadeCoroutine);
@@ -101,6 +107,11 @@ namespace TORVEVIK.UnityToolkit
             if (prevSource)
             {
                 prevSource.Stop();
+            }
+
+            if (newSource)
+            {
+                newSource.volume = 1f;
             }
 
             crossFadeCoroutine = null;
