@@ -17,7 +17,11 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public float fillAmount = 1f;
+        [SerializeField]
+        private float fill = 1f;
+
+        // Kept within 0..1, as the engine does.
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
 
     public class Button : Behaviour

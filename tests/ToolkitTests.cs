@@ -286,6 +286,7 @@ public class ToolkitTests : SceneTest
         Assert.False(video.GetComponentInChildren<Button>(true).gameObject.activeSelf);
         Frames(30);
         Assert.True(video.GetComponentInChildren<Button>(true).gameObject.activeSelf);
+        Assert.Equal(1f, video.GetComponentInChildren<Image>().fillAmount);
         video.Skip();
         Assert.True(video.gameObject.activeSelf);
         video.Finish();
