@@ -51,6 +51,9 @@ public class Character : MonoBehaviour
     IsLeft = false;
     Alive = true;
     currentSpeed = Vector3.zero;
+    mesh.enabled = true;
+    Jumping = false;
+    jumpRoutine = null;
 
     defaultTrailParticles = defaultTrail.GetComponentsInChildren<ParticleSystem>();
     fireTrailParticles = fireTrail.GetComponentsInChildren<ParticleSystem>();
@@ -98,7 +101,7 @@ public class Character : MonoBehaviour
     {
       if(!Alive)
       {
-        yield return null;
+        yield break;
       }
       transform.Translate(dir * jumpSpeed * Time.deltaTime, 0, 0);
       yield return new WaitForFixedUpdate();

@@ -110,7 +110,9 @@ public class CoreGameController : MonoBehaviour
     // Character
     Character = PoolsManager.InstantiatePrefab(characterPrefab, instanceCont, Vector3.zero, default(Quaternion), false);
     Character.gameObject.SetActive(true);
+    Character.onDie.RemoveListener(onCharacDie);
     Character.onDie.AddListener(onCharacDie);
+    Character.scorer.onBonusScore.RemoveListener(OnScore);
     Character.scorer.onBonusScore.AddListener(OnScore);
     Character.Setup(def, levelDef);
 

@@ -28,7 +28,9 @@ public class UICoreGame : UIMenu {
             TORVEVIK.UnityToolkit.Pooling.PoolsManager.ReleaseObject(t.gameObject);
         }
 
+        appController.coreGame.Character.scorer.onBonusScore.RemoveListener(OnBonus);
         appController.coreGame.Character.scorer.onBonusScore.AddListener(OnBonus);
+        appController.coreGame.onGameEnded.RemoveListener(OnEnd);
         appController.coreGame.onGameEnded.AddListener(OnEnd);
 
         score.Init(0);

@@ -1,6 +1,6 @@
 /*
  * Stand-in for the Unity engine (not Unity): UnityEvent with 0, 1, 2 and 4 arguments, holding
- * runtime listeners and calling them in the order they were added.
+ * runtime listeners and calling them in the order they were added, until RemoveListener drops one.
  */
 using System;
 using System.Collections.Generic;
@@ -19,6 +19,8 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate listener) { listeners.Add(listener); }
 
+        protected void Remove(Delegate listener) { listeners.RemoveAll(l => l.Equals(listener)); }
+
         protected Delegate[] Listeners() { return listeners.ToArray(); }
     }
 
@@ -26,6 +28,8 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
+
+        public void RemoveListener(UnityAction call) { Remove(call); }
 
         public void Invoke()
         {
@@ -59,6 +63,8 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2, T3> call) { Add(call); }
+
+        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { Remove(call); }
 
         public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
         {

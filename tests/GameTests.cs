@@ -201,6 +201,28 @@ public class GameTests : SceneTest
     }
 
     [Fact]
+    public void APooledCharacterComesBackVisibleAndEachRoundEndsOnce()
+    {
+        scene.CoreGame.characterPrefab.gameObject.AddComponent<TORVEVIK.UnityToolkit.Pooling.PooledObject>();
+        scene.Run("press Start");
+        Character first = Character;
+        WaitForGameOver();
+        scene.Run("press Quit");
+        scene.Run("press Start");
+        int hides = 0;
+        scene.Ui.coreGame.onHide.AddListener(menu => hides++);
+
+        Assert.Same(first, Character);
+        Assert.True(Character.GetComponent<MeshRenderer>().enabled);
+        Character.scorer.ScoreBonus(Character.transform, false, false);
+        Assert.Single(scene.Ui.coreGame.GetComponentsInChildren<UIAlignToWorldPosition>());
+        Logs.Clear();
+        WaitForGameOver();
+        Assert.Single(Logs, line => line.StartsWith("GameAnalytics progression Complete"));
+        Assert.Equal(1, hides);
+    }
+
+    [Fact]
     public void EachZoneGetsItsOwnAmbianceAndTryAppliesOneToAll()
     {
         AmbianceDef[] defs = scene.Ambiances.ambiances.ToArray();
