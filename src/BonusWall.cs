@@ -63,7 +63,7 @@ public class BonusWall : MonoBehaviour
     if (pingPongLength > 0.0f)
     {
       timeRatio = speed / pingPongLength;
-      timeAdd = 2.0f * randomState / timeRatio;
+      timeAdd = 2.0f * randomState * pingPongDuration;
     }
   }
 
