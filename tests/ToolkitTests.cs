@@ -333,13 +333,22 @@ public class ToolkitTests : SceneTest
         public void Jumped(int count) { IncrementType(Goal.Jumps, count); }
     }
 
+    public class Provider : MonoBehaviour, ISocialAchievementsProvider
+    {
+        public List<string> calls = new List<string>();
+        public void Load(Action onLoadedCallback) { calls.Add("load"); onLoadedCallback(); }
+        public void ReportAchievement(string achId, double progress) { calls.Add(achId + " " + progress); }
+    }
+
     [Fact]
     public void AchievementsProgressUpToTheirTargetAndReportOnce()
     {
         var goals = ScriptableObject.CreateInstance<Goals>();
-        goals.achievements.Add(new AchievementDef<Goal> { id = "jumper", conditionType = Goal.Jumps, targetCount = 10 });
-        goals.achievements.Add(new AchievementDef<Goal> { id = "scorer", conditionType = Goal.Score, targetCount = 100 });
-        var achievements = Set(Make<Achievements>("achievements"), "definition", goals);
+        goals.achievements.Add(new AchievementDef<Goal> { id = "jumper", platformId = "p.jumper", conditionType = Goal.Jumps, targetCount = 10 });
+        goals.achievements.Add(new AchievementDef<Goal> { id = "scorer", platformId = "p.scorer", conditionType = Goal.Score, targetCount = 100 });
+        var prefab = Set(Make<Achievements>("achievements", assets), "definition", goals);
+        Set(prefab, "socialProviderComponent", prefab.gameObject.AddComponent<Provider>());
+        var achievements = UnityEngine.Object.Instantiate(prefab, null, false);
         var done = new List<string>();
         achievements.onAchievementDone.AddListener(a => done.Add(a.id));
         Frames(1);
@@ -353,6 +362,7 @@ public class ToolkitTests : SceneTest
         Assert.Equal(new[] { "jumper", "scorer" }, done);
         Assert.Equal(new[] { 10, 100 }, achievements.data.states.Select(s => s.progress));
         Assert.Equal(4, achievements.saves);
+        Assert.Equal(new[] { "load", "p.jumper 100", "p.scorer 100" }, achievements.GetComponent<Provider>().calls);
     }
 
     [Fact]
@@ -440,8 +450,11 @@ public class ToolkitTests : SceneTest
         ((RectTransform)canvas.transform).sizeDelta = new Vector2(100f, 200f);
         var target = Make<RectTransform>("target", canvas.transform);
         target.localPosition = new Vector3(10f, 20f, 0f);
-        var mover = Set(Make<UIMoveToTarget>("mover", canvas.transform), "target", target, "animDuration", 1f, "autoStart", false,
-            "xCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f), "yCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f), "destroyOnEnd", true);
+        AnimationCurve linear = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        var mover = Set(Make<UIMoveToTarget>("mover", canvas.transform), "target", target, "animDuration", 1f,
+            "xCurve", linear, "yCurve", linear, "destroyOnEnd", true);
+        var still = Set(Make<UIMoveToTarget>("still", canvas.transform), "target", target, "animDuration", 1f,
+            "xCurve", linear, "yCurve", linear, "autoStart", false);
         var label = Make<UIAlignToWorldPosition>("label", canvas.transform);
         float halfHeight = 10f * Mathf.Tan(30f * Mathf.Deg2Rad);
         label.targetPosition = new Vector3(halfHeight * 0.5f, 0f, 0f);
@@ -463,6 +476,7 @@ public class ToolkitTests : SceneTest
         Assert.InRange(label.transform.localPosition.y, 99.9f, 100.1f);
         Frames(30);
         Assert.True(mover == null);
+        Assert.Equal(default(Vector2), ((RectTransform)still.transform).anchoredPosition);
 
         Assert.True(UIUtils.IsInputOverUIButton(new Vector2(35f, 42f)));
         Assert.False(UIUtils.IsInputOverUIButton(new Vector2(0f, 0f)));
@@ -595,6 +609,9 @@ public class ToolkitTests : SceneTest
         Assert.True(fixedValue.IsValid());
         Set(fixedValue, "m_PropertyType", ValueProperty.PropertyType.Disabled);
         Assert.False(fixedValue.IsValid());
+        Set(field, "m_Path", "");
+        Assert.Null(param.value);
+        Assert.False(dynamic.IsValid());
         Set(field, "m_Path", "position.w");
         Assert.ThrowsAny<Exception>(() => field.GetValue());
     }

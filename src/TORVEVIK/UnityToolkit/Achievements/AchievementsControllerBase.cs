@@ -12,7 +12,8 @@ namespace TORVEVIK.UnityToolkit.Achievements
         private AchievementsDefType definition;
 
         [SerializeField]
-        private ISocialAchievementsProvider socialProvider;
+        private MonoBehaviour socialProviderComponent;
+        private ISocialAchievementsProvider socialProvider { get { return socialProviderComponent as ISocialAchievementsProvider; } }
 
         [NonSerialized]
         public OnAchievementDone onAchievementDone = new OnAchievementDone();

@@ -1,7 +1,8 @@
 /*
  * Slides a UI element from its current anchored position toward another RectTransform's local
  * position over animDuration seconds, with separate animation curves shaping the X and Y progress.
- * The move starts whenever the component is enabled, and also from Start when autoStart is set.
+ * With autoStart set, the move starts whenever the component is enabled; starting it again
+ * restarts it.
  * With destroyOnEnd, the element is handed to PoolsManager at the end, which returns it to its
  * pool or destroys it. Its pooling listener callbacks do nothing.
  */
@@ -25,6 +26,8 @@ namespace TORVEVIK.UnityToolkit.UI {
 
         [SerializeField] private bool autoStart = true;
 
+        private Coroutine moveRoutine;
+
         private void Start() {
             rectTransform = this.GetRequiredComponent<RectTransform>();
             if (autoStart) {
@@ -34,7 +37,10 @@ namespace TORVEVIK.UnityToolkit.UI {
         }
 
         public void StartMove() {
-            StartCoroutine(MoveAnim());
+            if (moveRoutine != null) {
+                StopCoroutine(moveRoutine);
+            }
+            moveRoutine = StartCoroutine(MoveAnim());
         }
 
         private IEnumerator MoveAnim() {
@@ -86,7 +92,9 @@ namespace TORVEVIK.UnityToolkit.UI {
         }
 
         public void OnEnable() {
-            StartCoroutine(MoveAnim());
+            if (autoStart) {
+                StartMove();
+            }
         }
 
         public void OnRelease() {

@@ -27,13 +27,13 @@ namespace UnityEngine.Analytics.Experimental.Tracker
         }
 
         /// <summary>
-        /// Only Dynamic mode with a target reads live, converting the result with ToString. Static
-        /// and Disabled both return the stored string.
+        /// Only Dynamic mode with a target reads live, converting the result with ToString, or null
+        /// when it reads no value. Static and Disabled both return the stored string.
         /// </summary>
         public string propertyValue {
             get {
                 if (m_PropertyType == PropertyType.Dynamic && this.m_Target != null)
-                    return this.m_Target.GetValue().ToString();
+                    return this.m_Target.GetValue()?.ToString();
 
                 return this.m_Value;
             }
