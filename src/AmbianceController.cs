@@ -64,10 +64,10 @@ public class AmbianceController : UniqueInstance<AmbianceController>
         InitAmbiancePools();
 
         // First ambiance, pick first of list
-        AmbianceDef secondDayAmbiance = ambiancesDef.ambiances[0];
+        AmbianceDef firstAmbiance = ambiancesDef.ambiances[0];
         // Removing it stops the pool from handing the initial definition to the next zone.
-        ambiancesPool.Remove(secondDayAmbiance);
-        AddAmbiance(initialZone, secondDayAmbiance);
+        ambiancesPool.Remove(firstAmbiance);
+        AddAmbiance(initialZone, firstAmbiance);
 
     }
 

@@ -153,7 +153,7 @@ namespace TORVEVIK.UnityToolkit.Pooling {
             return pool;
         }
 
-        private Pool GetPoolId(int poolId) {
+        private Pool GetPoolFromId(int poolId) {
             Pool pool;
             pools.TryGetValue(poolId, out pool);
             return pool;
@@ -229,16 +229,16 @@ namespace TORVEVIK.UnityToolkit.Pooling {
             // The Used check guards against double release: an instance that is already free only
             // triggers a warning and is never added to the free list twice.
             if (pooledObject.Used) {
-                Pool poolId = GetPoolId(pooledObject.PoolId);
-                if (poolId != null) {
+                Pool pool = GetPoolFromId(pooledObject.PoolId);
+                if (pool != null) {
 
-                    bool ok = poolId.usedObjets.Contains(pooledObject);
+                    bool ok = pool.usedObjets.Contains(pooledObject);
                     if (ok) {
-                        poolId.usedObjets.Remove(pooledObject);
+                        pool.usedObjets.Remove(pooledObject);
                     }
                     // The instance is added to the free list even when it was missing from the
                     // used set.
-                    poolId.freeObjects.Add(pooledObject);
+                    pool.freeObjects.Add(pooledObject);
                     // The object is deactivated and parked under poolsContainer before the
                     // listeners' OnRelease runs.
                     pooledObject.gameObject.SetActive(false);
