@@ -169,7 +169,7 @@ public class CoreGameController : MonoBehaviour
     }
     else
     {
-      bool jumped = Character.TryJump();
+      Character.TryJump();
     }
   }
 

@@ -40,7 +40,7 @@ public class WallBlock : MonoBehaviour
         render.sharedMaterial = sharedMat;
         collide.enabled = true;
 
-        Obstacle obs = gameObject.AddComponent<Obstacle>();
+        gameObject.AddComponent<Obstacle>();
 
         transform.localScale = new Vector3(width, def.tilesHeight, def.topWallDepth);
 
@@ -69,6 +69,6 @@ public class WallBlock : MonoBehaviour
 
     float GetObstaclePosX(LevelDef def,float side,float width)
     {
-        return (side * def.gameWidth * 0.5f) - side * width * 0.5f; ;
+        return (side * def.gameWidth * 0.5f) - side * width * 0.5f;
     }
 }

@@ -41,9 +41,7 @@ namespace TORVEVIK.UnityToolkit {
 
             // This is a plain GetComponent: it returns null when nothing matches, with no error or
             // log.
-            ComponentToFind comp = parent.GetComponent<ComponentToFind>();
-
-            return comp;
+            return parent.GetComponent<ComponentToFind>();
         }
 
     }

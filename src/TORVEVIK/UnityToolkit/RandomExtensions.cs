@@ -10,6 +10,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 namespace TORVEVIK.UnityToolkit {
     public static class RandomExtensions {
         /// <summary>
@@ -45,14 +46,14 @@ namespace TORVEVIK.UnityToolkit {
             }
         }
 
-        private static System.Runtime.Serialization.Formatters.Binary.BinaryFormatter CreateFormatter() {
+        private static BinaryFormatter CreateFormatter() {
             SurrogateSelector selector = new SurrogateSelector();
             selector.AddSurrogate(typeof(Random), new StreamingContext(StreamingContextStates.All), new RandomSurrogate());
-            return new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { SurrogateSelector = selector };
+            return new BinaryFormatter { SurrogateSelector = selector };
         }
 
         public static RandomState Save(this Random random) {
-            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = CreateFormatter();
+            BinaryFormatter bf = CreateFormatter();
             using (MemoryStream ms = new MemoryStream()) {
                 bf.Serialize(ms, random);
                 return new RandomState(ms.ToArray());
@@ -60,7 +61,7 @@ namespace TORVEVIK.UnityToolkit {
         }
 
         public static Random Restore(this RandomState state) {
-            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = CreateFormatter();
+            BinaryFormatter bf = CreateFormatter();
             bf.Binder = new RandomOnlyBinder();
             using (MemoryStream ms = new MemoryStream(state.State)) {
                 return (Random)bf.Deserialize(ms);

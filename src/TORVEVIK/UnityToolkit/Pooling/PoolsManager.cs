@@ -232,8 +232,7 @@ namespace TORVEVIK.UnityToolkit.Pooling {
                 Pool pool = GetPoolFromId(pooledObject.PoolId);
                 if (pool != null) {
 
-                    bool ok = pool.usedObjets.Contains(pooledObject);
-                    if (ok) {
+                    if (pool.usedObjets.Contains(pooledObject)) {
                         pool.usedObjets.Remove(pooledObject);
                     }
                     // The instance is added to the free list even when it was missing from the

@@ -136,7 +136,7 @@ namespace TORVEVIK.UnityToolkit.UI
             }
             else {
                 // The difference is non-zero here, so dir is exactly 1 or -1.
-                float dir = Mathf.Sign((float)(targetLevel - currentLevel));
+                float dir = Mathf.Sign(targetLevel - currentLevel);
                 if(dir == 1f) {
                     LevelTransition(smoothLevelUp, 1, 1f, 0f);
                 }
